@@ -11,10 +11,11 @@ static class Program
     static void Report(string step)
     {
         var sounds = UnityEngine.Object.FindObjectsOfType<AudioSource>();
+        var hud = Scene.bar.GetComponent<PowerScript>();
         Console.WriteLine($"{step}: score {Player.score:0.0}, power {PowerScript.power:0}/{PowerScript.maxPower:0}, size {Player.size:0.00}, "
             + $"ball scale {Scene.ball.transform.localScale.x:0.00} mass {Scene.ball.GetComponent<Rigidbody>().mass:0}, "
             + $"pills {Pills.allPills.Count} live {(global::Main.pillRepo.Count)} pooled, sounds {sounds.Count(s => s.isPlaying)} playing {(global::Main.audioClipRepo.Count)} pooled, "
-            + $"bar {Scene.bar.GetComponent<RectTransform>().sizeDelta.x:0}, texts '{Scene.scoreText.text}' '{Scene.ballSizeText.text}', "
+            + $"bar {Scene.bar.GetComponent<RectTransform>().sizeDelta.x:0}, texts '{hud.scoreText.text}' '{hud.ballSizeText.text}', "
             + $"gravity {Physics.gravity.y:0.00}, camera height {Scene.cam.transform.position.y - Scene.ball.transform.position.y:0.0}");
     }
 
@@ -80,7 +81,8 @@ static class Program
         Report($"5. wheel turned, ball moved 20: camera {(Scene.cam.transform.position - Scene.ball.transform.position).magnitude:0.0} from the ball");
 
         while (!Player.gameOver) Scene.Frame();
-        Report($"6. power ran out: game-over panel alpha {Scene.gameOver.GetComponent<CanvasGroup>().alpha}, tip alpha {Scene.tutpower.color.a}");
+        var hud = Scene.bar.GetComponent<PowerScript>();
+        Report($"6. power ran out: game-over panel alpha {hud.gameOver.alpha}, tip alpha {hud.tutpower.color.a}");
         Scene.restart.GetComponent<Button>().onClick.Invoke();
         Scene.Frame(5);
         Report($"6. restarted: game over {Player.gameOver}");

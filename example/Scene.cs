@@ -10,8 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scene
 {
-    public static GameObject ball, cam, bar, gameOver, restart;
-    public static Text scoreText, ballSizeText, tutpower;
+    public static GameObject ball, cam, bar, restart;
     static HashSet<GameObject> started = new HashSet<GameObject>();
 
     static Scene() => SceneManager.sceneLoaded += index => Build();
@@ -48,15 +47,14 @@ public static class Scene
         cam.transform.position = new Vector3(0, 8, -65);
         cam.GetComponent<LookAtScript>().target = ball;
 
-        gameOver = new GameObject("GameOver", typeof(CanvasGroup));
-        gameOver.GetComponent<CanvasGroup>().alpha = 0;
-        gameOver.GetComponent<CanvasGroup>().interactable = false;
         bar = new GameObject("PowerBar", typeof(RectTransform), typeof(PowerScript));
         var power = bar.GetComponent<PowerScript>();
-        power.scoreText = scoreText = Label("Score");
-        power.ballSizeText = ballSizeText = Label("BallSize");
-        power.gameOver = gameOver.GetComponent<CanvasGroup>();
-        power.tutpower = tutpower = Label("TutPower");
+        power.scoreText = Label("Score");
+        power.ballSizeText = Label("BallSize");
+        power.gameOver = new GameObject("GameOver", typeof(CanvasGroup)).GetComponent<CanvasGroup>();
+        power.gameOver.alpha = 0;
+        power.gameOver.interactable = false;
+        power.tutpower = Label("TutPower");
         power.tutsmash = Label("TutSmash");
         power.tutpickup = Label("TutPickup");
         power.tutgrow = Label("TutGrow");
