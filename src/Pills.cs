@@ -64,9 +64,9 @@ public class Pills : MonoBehaviour {
 
         Pills pills = collision.collider.gameObject.GetComponent<Pills>();
 
-        // This pill takes the other's energy. Scale follows the square root of energy, so doubling
+        // This pill takes a ready pill's energy. Scale follows the square root of energy, so doubling
         // the energy gives about 1.41 times the size.
-        if(pills && energy > 0)
+        if(pills && pills.done && energy > 0)
         {
             energy += pills.energy;
             pills.energy = 0;
