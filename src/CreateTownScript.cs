@@ -26,8 +26,7 @@ public class CreateTownScript : MonoBehaviour {
 
     void Start () {
 
-        // The grid is 100 by 30 by 100 cells. The linking loops below hard-code the same bounds,
-        // so change them together.
+        // The grid is 100 by 30 by 100 cells.
         int w = 100, h = 30, l = 100;
         
 
@@ -71,11 +70,11 @@ public class CreateTownScript : MonoBehaviour {
         int constrCount = 0;
         // Each block joins only its lower-index neighbours, so every adjacent pair gets exactly
         // one joint.
-        for(int x = 0; x < 100; x++)
+        for(int x = 0; x < w; x++)
         {
-            for (int y = 0; y < 30; y++)
+            for (int y = 0; y < h; y++)
             {
-                for(int z = 0; z < 100; z++)
+                for(int z = 0; z < l; z++)
                 {
                     GameObject prefab = arr.get(x, y, z);
                     if (prefab != null)
