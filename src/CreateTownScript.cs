@@ -40,8 +40,8 @@ public class CreateTownScript : MonoBehaviour {
 
             // The integer Range excludes its upper bound, so footprints start at 0..69. Adding at
             // most 6 cells stays inside the 100-cell grid, and heights of at most 9 stay under 30.
-            int bx = Mathf.RoundToInt(Random.Range(0, 70));
-            int by = Mathf.RoundToInt(Random.Range(0, 70));
+            int bx = Random.Range(0, 70);
+            int by = Random.Range(0, 70);
 
             int bpIndex = Random.Range(0, prefabs.Count);
 
