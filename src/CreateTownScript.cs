@@ -32,7 +32,7 @@ public class CreateTownScript : MonoBehaviour {
 
         Array3D<GameObject> arr = new Array3D<GameObject>(w, h, l);
 
-        for (int z = 0; z < buildingCount; z++)
+        for (int i = 0; i < buildingCount; i++)
         {
             int bw = Mathf.RoundToInt(Random.Range(buildingMinSize.x, buildingMaxSize.x));
             int bh = Mathf.RoundToInt(Random.Range(buildingMinSize.y, buildingMaxSize.y));
@@ -41,7 +41,7 @@ public class CreateTownScript : MonoBehaviour {
             // The integer Range excludes its upper bound, so footprints start at 0..69. Adding at
             // most 6 cells stays inside the 100-cell grid, and heights of at most 9 stay under 30.
             int bx = Random.Range(0, 70);
-            int by = Random.Range(0, 70);
+            int bz = Random.Range(0, 70);
 
             int bpIndex = Random.Range(0, prefabs.Count);
 
@@ -52,15 +52,15 @@ public class CreateTownScript : MonoBehaviour {
                     for(int k = 0; k < bl; k++)
                     {
                         // Buildings may overlap, and an occupied cell keeps its first block.
-                        if (arr.get(x + bx, y, k + by) == null)
+                        if (arr.get(x + bx, y, k + bz) == null)
                         {
-                            GameObject prefab = GameObject.Instantiate(prefabs[bpIndex], this.transform, false);
+                            GameObject block = GameObject.Instantiate(prefabs[bpIndex], this.transform, false);
 
                             // Cells are 1.2 units apart. The -40 shift centres the town near the
                             // origin (cell 40 lands at 0), and every block is raised by 1.
-                            prefab.transform.position = new Vector3(x + bx - 40, y, k + by - 40) * 1.2f + new Vector3(0, 1, 0);
+                            block.transform.position = new Vector3(x + bx - 40, y, k + bz - 40) * 1.2f + new Vector3(0, 1, 0);
 
-                            arr.set(prefab, x + bx, y, k + by);
+                            arr.set(block, x + bx, y, k + bz);
                         }
                     }
                 }
@@ -76,33 +76,33 @@ public class CreateTownScript : MonoBehaviour {
             {
                 for(int z = 0; z < l; z++)
                 {
-                    GameObject prefab = arr.get(x, y, z);
-                    if (prefab != null)
+                    GameObject block = arr.get(x, y, z);
+                    if (block != null)
                     {
                         if (x > 0)
                         {
-                            GameObject prefab2 = arr.get(x - 1, y, z);
-                            if (prefab2 != null)
+                            GameObject neighbour = arr.get(x - 1, y, z);
+                            if (neighbour != null)
                             {
-                                connectGameObjects(prefab, prefab2);
+                                connectGameObjects(block, neighbour);
                                 constrCount++;
                             }
                         }
                         if (y > 0)
                         {
-                            GameObject prefab2 = arr.get(x, y - 1, z);
-                            if (prefab2 != null)
+                            GameObject neighbour = arr.get(x, y - 1, z);
+                            if (neighbour != null)
                             {
-                                connectGameObjects(prefab, prefab2);
+                                connectGameObjects(block, neighbour);
                                 constrCount++;
                             }
                         }
                         if (z > 0)
                         {
-                            GameObject prefab2 = arr.get(x, y, z - 1);
-                            if (prefab2 != null)
+                            GameObject neighbour = arr.get(x, y, z - 1);
+                            if (neighbour != null)
                             {
-                                connectGameObjects(prefab, prefab2);
+                                connectGameObjects(block, neighbour);
                                 constrCount++;
                             }
                         }
