@@ -9,7 +9,7 @@ public class AudioSourceDispose : MonoBehaviour
     AudioSource audioSource;
     void Start()
     {
-        audioSource = GetComponent<AudioSource>() as AudioSource;
+        audioSource = GetComponent<AudioSource>();
     }
 
     void Update()
