@@ -9,11 +9,9 @@ public class CubeCollision : MonoBehaviour {
     {
         if (Player.gameOver) return;
 
-        Vector3 impulse = collision.impulse;
-
         // Impulse divided by the fixed step gives the average contact force. Only hits above the
         // blowup threshold destroy the block.
-        if (impulse.magnitude / Time.fixedDeltaTime > PowerScript.cubeCollisionBlowupForce) // max impulse strength
+        if (collision.impulse.magnitude / Time.fixedDeltaTime > PowerScript.cubeCollisionBlowupForce) // max impulse strength
         {
             // Score scales with ball size: size 1 earns 100 per block.
             Player.score += Player.size * 100; // gain score
