@@ -16,12 +16,12 @@ public class LookAtScript : MonoBehaviour
 
     private void Update()
     {
-        Vector2 delta2 = Input.mouseScrollDelta;
-        if (delta2.y != 0)
+        Vector2 scrollDelta = Input.mouseScrollDelta;
+        if (scrollDelta.y != 0)
         {
             // Scrolling up lowers the camera offset, which is clamped to 3..100 units above the
             // target.
-            delta.y -= delta2.y;
+            delta.y -= scrollDelta.y;
 
             if (delta.y < 3) delta.y = 3;
             if (delta.y > 100) delta.y = 100;
@@ -86,7 +86,7 @@ public class LookAtScript : MonoBehaviour
 
                 pull = pull / distance;
 
-                Vector3 force = (pull) * 300 * Player.size/ (distance);
+                Vector3 force = pull * 300 * Player.size/ (distance);
 
                 pill.GetComponent<Rigidbody>().AddForce(force);
 
