@@ -62,14 +62,14 @@ public class Pills : MonoBehaviour {
 
         if (!done) return;
 
-        Pills pills = collision.collider.gameObject.GetComponent<Pills>();
+        Pills otherPill = collision.collider.gameObject.GetComponent<Pills>();
 
         // This pill takes a ready pill's energy. Scale follows the square root of energy, so doubling
         // the energy gives about 1.41 times the size.
-        if(pills && pills.done && energy > 0)
+        if(otherPill && otherPill.done && energy > 0)
         {
-            energy += pills.energy;
-            pills.energy = 0;
+            energy += otherPill.energy;
+            otherPill.energy = 0;
             transform.localScale = new Vector3(0.4f, 0.4f, 0.4f) * Mathf.Sqrt(energy / PowerScript.pillEnergy);
         }
 
