@@ -9,8 +9,8 @@ public class GravityEaseIn : MonoBehaviour {
 
 	void Update () {
 
-		// Gravity ramps linearly from zero to target. Halfway through duration it is half of
-		// target, and the script then disables itself.
+		// Gravity ramps linearly from zero to target: halfway through duration it is half of
+		// target. Once duration has passed, the script disables itself.
 		if(current < duration)
         {
             current += Time.deltaTime;
