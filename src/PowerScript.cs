@@ -64,9 +64,9 @@ public class PowerScript : MonoBehaviour
     {
         //tutorial
 
-        if (Time.time > 5) tutpower.color = new Color32(1, 1, 1, 0);
         // Tips hide one by one, 5 seconds apart. Time.time counts from application start, so after
         // a restart they stay hidden.
+        if (Time.time > 5) tutpower.color = new Color32(1, 1, 1, 0);
         if (Time.time > 10) tutsmash.color = new Color32(1, 1, 1, 0);
         if (Time.time > 15) tutpickup.color = new Color32(1, 1, 1, 0);
         if (Time.time > 20) tutgrow.color = new Color32(1, 1, 1, 0);
