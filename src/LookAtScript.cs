@@ -86,7 +86,7 @@ public class LookAtScript : MonoBehaviour
 
                 pull = pull / distance;
 
-                Vector3 force = pull * 300 * Player.size/ (distance);
+                Vector3 force = pull * 300 * Player.size / distance;
 
                 pill.GetComponent<Rigidbody>().AddForce(force);
 
